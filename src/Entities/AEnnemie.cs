@@ -17,7 +17,7 @@ public class AEnnemie : AEntity
     public int Defense { get; private set; }
     public string AsciiArtFileName { get; private set; }
     public ConsoleColor Color { get; private set; }
-    public string Symbol { get; private set; } = "!";
+    public string Symbol { get; private set; } = ";";
 
     /// <summary>
     /// The constructor sets defaults first, then the factory initialisers overwrite them.

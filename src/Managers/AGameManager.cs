@@ -64,9 +64,9 @@ public class AGameManager
         // Try to get scene from cache
         if (ScenesMap.TryGetValue(InScene, out var scene))
         {
-            // A cached scene is reactivated without OnInitialize or a render request, so the
-            // screen redraws only when something else asks for it.
+            // A cached scene is reactivated without OnInitialize, and drawn again at once.
             ActiveScene = scene;
+            AWindowManager.RequestRender();
             return;
         }
         

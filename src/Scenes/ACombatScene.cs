@@ -438,12 +438,13 @@ namespace Game.Scenes
             }
             else // Fuir
             {
-                // Only the flee choice reaches here; it shows a message but does not change scene.
+                // Only the flee choice reaches here; it shows a message, then leaves for the map.
                 Console.SetCursorPosition(0, 18);
                 Console.ForegroundColor = ConsoleColor.Green;
                 Console.Write($"Action exécutée: {action}".PadRight(50));
                 Console.ResetColor();
                 System.Threading.Thread.Sleep(1000);
+                AGameManager.ChangeScene<AExplorationScene>();
             }
 
             // Every action returns to the main menu, including after a scene change.
