@@ -35,9 +35,16 @@ namespace Game.Scenes
         /// </summary>
         private string[] fleeOptions = new[] { "Oui je suis un lache", "Non j'appel les copian pour 5v1" };
 
+        /// <summary>
+        /// The first frame of a fight paints the window buffer over the menu drawn on the console,
+        /// so the menu is drawn again on the next tick.
+        /// </summary>
+        private bool redrawOnNextTick = false;
+
         public void SetEnemy(AEnnemie enemy)
         {
             currentEnemy = enemy;
+            redrawOnNextTick = true;
         }
 
         public void SetPlayer(APlayer player)
@@ -330,6 +337,11 @@ namespace Game.Scenes
 
         protected override void Tick()
         {
+            if (redrawOnNextTick)
+            {
+                redrawOnNextTick = false;
+                AWindowManager.RequestRender();
+            }
             HandleInput();
         }
 
