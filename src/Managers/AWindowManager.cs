@@ -92,7 +92,8 @@ public class AWindowManager
         }
 
         // Afficher la fenêtre de la console (utile si lancée via VS Code / conhost désactivé)
-        ShowWindow(GetConsoleWindow(), 3); // SW_MAXIMIZE
+        if (OperatingSystem.IsWindows())
+            ShowWindow(GetConsoleWindow(), 3); // SW_MAXIMIZE
 
         ClearBuffer(ref ConsoleBuffers[0]);
         ClearBuffer(ref ConsoleBuffers[1]);
@@ -119,6 +120,14 @@ public class AWindowManager
 
         if (!bIsRunning)
             GameLoop();
+    }
+
+    /// <summary>
+    /// Ends the game loop after the current frame, so Run returns.
+    /// </summary>
+    public void Stop()
+    {
+        bIsRunning = false;
     }
 
     private void GameLoop()
@@ -242,7 +251,7 @@ public class AWindowManager
     /// Does nothing for a blank path or a missing file, even when the ID is already cached. Lines
     /// and columns past the buffer size are cut off.
     /// </summary>
-    public static void AddMapToBuffer(string InMapPath, string InMapID, bool bColorReplacement = true)
+    public static void AddMapToBuffer(string InMapPath, string InMapID, bool bColorReplacement = true, bool transparent = false)
     {
         if (string.IsNullOrWhiteSpace(InMapPath))
             return;
@@ -266,7 +275,12 @@ public class AWindowManager
             string line = lines[y];
 
             for (int x = 0; x < line.Length && x < BufferWidth; x++)
+            {
+                // With transparency, cells marked Transparent in ParsingMap keep what is below.
+                if (transparent && Globals.ParsingMap.TryGetValue(line[x], out var entry) && entry.Transparent)
+                    continue;
                 AddSymbolsToBuffer(line[x], new Vector2(x, y), bColorReplacement);
+            }
         }
     }
 
