@@ -62,12 +62,13 @@ public class MenuTests : TestGame
     }
 
     [Fact]
-    public void QuitEndsTheGameLoopSoRunReturns()
+    public async Task QuitEndsTheGameLoopSoRunReturns()
     {
         Globals.StartupScene = typeof(QuitFromMenuScene);
         try
         {
-            Assert.True(Task.Run(AWindowManager.GetInstance.Run).Wait(TimeSpan.FromSeconds(10)));
+            Task run = Task.Run(AWindowManager.GetInstance.Run);
+            Assert.Same(run, await Task.WhenAny(run, Task.Delay(TimeSpan.FromSeconds(10))));
         }
         finally
         {
