@@ -28,13 +28,18 @@ namespace Game.Scenes
             return entries;
         }
 
+        /// <summary>
+        /// The lines listed: the saves' names while choosing one, else the menu's entries.
+        /// </summary>
+        private List<string> GetLines() => _showingSaves ? _saves.Select(s => s.SaveName).ToList() : GetEntries();
+
         public override void RenderTick()
         {
             base.RenderTick();
 
             AWindowManager.AddStringToBuffer(5, 2, $"═══════════════ {Globals.GameName} v{Globals.GameVersion} ═══════════════", false);
 
-            List<string> lines = _showingSaves ? _saves.Select(s => s.SaveName).ToList() : GetEntries();
+            List<string> lines = GetLines();
             for (int i = 0; i < lines.Count; i++)
             {
                 string prefix = i == _selectedIndex ? "► " : "  ";
@@ -55,7 +60,8 @@ namespace Game.Scenes
 
         private void HandleInput(ConsoleKeyInfo key)
         {
-            int count = _showingSaves ? _saves.Count : GetEntries().Count;
+            List<string> lines = GetLines();
+            int count = lines.Count;
 
             switch (key.Key)
             {
@@ -78,7 +84,7 @@ namespace Game.Scenes
                     }
                     else
                     {
-                        ChooseEntry(GetEntries()[_selectedIndex]);
+                        ChooseEntry(lines[_selectedIndex]);
                     }
                     break;
 
