@@ -89,6 +89,39 @@ public class CombatTests : TestGame
     }
 
     [Fact]
+    public void AfterALossNewGameStartsAfresh()
+    {
+        Choose(2, 0);
+        momo.Health = 1;
+        Choose(0, 0);
+
+        Press(AGameManager.ActiveScene, "HandleInput", ConsoleKey.Enter);
+
+        APlayer newMomo = AGameManager.ActiveScene.FindEntity<APlayer>()!;
+        Assert.Equal((new Vector2(2, 18), 100, 1u), (newMomo.Position, newMomo.Health, newMomo.Level));
+        Assert.Equal(
+            new[] { "Herbe de Provence x3", "Lavande Sauvage x2", "Thym Doré x1", "Romarin Ancien x1" },
+            AInventoryManager.GetInstance.GetItems().Select(i => $"{i.Name} x{i.Quantity}"));
+    }
+
+    [Fact]
+    public void AfterALossTheChosenSaveIsReadAndTheMenuIsBackOnItsEntries()
+    {
+        momo.RestoreData(3, 70);
+        ASaveManager.CreateInstance().SaveGame(momo);
+        momo.Health = 1;
+        Choose(0, 0);
+
+        AScene menu = AGameManager.ActiveScene;
+        Press(menu, "HandleInput", ConsoleKey.DownArrow, ConsoleKey.Enter, ConsoleKey.Enter);
+
+        APlayer loaded = AGameManager.ActiveScene.FindEntity<APlayer>()!;
+        Assert.NotSame(momo, loaded);
+        Assert.Equal((new Vector2(19, 19), 100, 3u), (loaded.Position, loaded.Health, loaded.Level));
+        Assert.False(Get<bool>(menu, "_showingSaves"));
+    }
+
+    [Fact]
     public void FleeingReturnsToTheMapAndRefusingBackToTheFight()
     {
         Choose(3, 1);

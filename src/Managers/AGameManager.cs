@@ -59,6 +59,14 @@ public class AGameManager
         ChangeScene(typeof(T));
     }
 
+    /// <summary>
+    /// Drops the cached instance, so the next ChangeScene builds and initialises the scene again.
+    /// </summary>
+    public static void ResetScene<T>() where T : AScene
+    {
+        ScenesMap.Remove(typeof(T));
+    }
+
     private static void ChangeScene(Type InScene)
     {
         // Try to get scene from cache

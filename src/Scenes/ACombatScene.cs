@@ -512,7 +512,9 @@ namespace Game.Scenes
 
             // Tour de l'ennemi
             EnemyTurn(defenseMultiplier: 1.0f);
-            RenderMenu();
+            // After a defeat the main menu is shown and draws itself.
+            if (AGameManager.ActiveScene == this)
+                RenderMenu();
         }
 
         private void PerformDefense(int defenseIndex)
@@ -542,7 +544,8 @@ namespace Game.Scenes
             System.Threading.Thread.Sleep(1500);
 
             EnemyTurn(defenseMultiplier: damageReduction);
-            RenderMenu();
+            if (AGameManager.ActiveScene == this)
+                RenderMenu();
         }
 
         private void EnemyTurn(float defenseMultiplier = 1.0f)
@@ -582,7 +585,9 @@ namespace Game.Scenes
                 Console.Write("Game Over! Momo a été vaincu...".PadRight(70));
                 Console.ResetColor();
                 System.Threading.Thread.Sleep(3000);
-                // Defeat goes to the main menu; the caller still redraws afterwards.
+                // Defeat clears the fight's text and goes to the main menu; the caller then draws
+                // nothing more.
+                Console.Clear();
                 AGameManager.ChangeScene<AMenuScene>();
             }
         }

@@ -78,8 +78,12 @@ namespace Game.Scenes
                 case ConsoleKey.Enter:
                     if (_showingSaves)
                     {
-                        // The exploration scene reads the pending save when it is first built.
+                        // The exploration scene reads the pending save when it is built, so it is
+                        // built again; the menu is back on its entries for the next time.
                         ASaveManager.CreateInstance().LoadGame(_saves[_selectedIndex]);
+                        _showingSaves = false;
+                        _selectedIndex = 0;
+                        AGameManager.ResetScene<AExplorationScene>();
                         AGameManager.ChangeScene<AExplorationScene>();
                     }
                     else
@@ -104,6 +108,9 @@ namespace Game.Scenes
             switch (entry)
             {
                 case "Nouvelle partie":
+                    // An empty inventory gets the sample plants back, on a map built again.
+                    AInventoryManager.GetInstance?.Clear();
+                    AGameManager.ResetScene<AExplorationScene>();
                     AGameManager.ChangeScene<AExplorationScene>();
                     break;
 
