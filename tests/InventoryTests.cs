@@ -39,4 +39,24 @@ public class InventoryTests : TestGame
         Press(scene, "HandleInventoryInput", ConsoleKey.I);
         Assert.IsType<AExplorationScene>(AGameManager.ActiveScene);
     }
+
+    [Fact]
+    public void SelectionStaysOnTheListWhenTheSelectedLastItemIsUsedUp()
+    {
+        NewGame();
+        ANavigationManager.NavigateTo<AInventoryScene>();
+        AScene scene = AGameManager.ActiveScene;
+        Press(scene, "HandleInventoryInput", ConsoleKey.UpArrow, ConsoleKey.Escape);
+
+        // A fight uses up the last Romarin Ancien.
+        List<AItem> items = AInventoryManager.GetInstance.GetItems();
+        items.Remove(items[^1]);
+
+        ANavigationManager.NavigateTo<AInventoryScene>();
+        Render();
+        Assert.Contains("► Thym Doré x1", Screen());
+        Press(scene, "HandleInventoryInput", ConsoleKey.Enter);
+        Render();
+        Assert.Contains("=== Thym Doré ===", Screen());
+    }
 }

@@ -113,6 +113,8 @@ namespace Game.Scenes
 
         private void RenderInventory()
         {
+            // A fight can use up the last items, so the selection is kept on the list.
+            _selectedIndex = Math.Max(0, Math.Min(_selectedIndex, _items.Count - 1));
             WriteStringToBuffer(5, 2, "═══════════════ INVENTAIRE ═══════════════");
             
             if (_items.Count == 0)
