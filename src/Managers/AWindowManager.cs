@@ -389,8 +389,8 @@ public class AWindowManager
     }
 
     /// <summary>
-    /// Looks up the already drawn symbol in ParsingMap; cells off screen or not listed count as
-    /// walkable on white over black.
+    /// Looks up the already drawn symbol in ParsingMap; cells off screen or not listed give white over
+    /// black with bIsWalkable true. The flag is the entry's Transparent field: true blocks movement.
     /// </summary>
     public static (ConsoleColor FGColor, ConsoleColor BGColor, bool bIsWalkable) GetParsingInfFromScreen(int x, int y)
     {
